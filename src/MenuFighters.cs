@@ -76,8 +76,8 @@ public class MenuFighters : MonoBehaviour
 
     public void ShowFighter(int index, int skinId)
     {
-        currentFighter = index;
         HideAll();
+        currentFighter = index;
         // index must be a playable or opponentable character, otherwise actualModels[index] is
         // null.
         actualModels[index].GetComponent<SkinAddress>().FindSkin(skinId).SetActive(true);

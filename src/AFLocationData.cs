@@ -1,0 +1,6 @@
+[System.Serializable]
+public class AFLocationData
+{
+	public string name;
+	public int price;
+}

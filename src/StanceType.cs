@@ -1,0 +1,1 @@
+public enum StanceType { Upper, Middle, Lower };
