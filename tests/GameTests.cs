@@ -434,6 +434,8 @@ public class GameTests
         Assert.Contains("Tap More Games WW", log.ToString());
 
         Tap("ToMenu", "ToSelectLocation", "ToDifficulty", "SelectDifficulty 2");
+        int enemyHealth = AFConfigData.config.characters[MainManager.Instance.idFighterAI].myStats.Health + 1;
+        Assert.Equal((10 + 2 * enemyHealth).ToString(), ResourcesManager.Instance.healthAI.text);
         Play.Run(30);
         Assert.Equal("screenAfterFight", Screen);
         Assert.False(MainManager.Instance.playerWonBattle);
