@@ -7,7 +7,6 @@ using GURLs;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 #pragma warning disable CS0649 // GameData's fields are set by the JSON reader
 

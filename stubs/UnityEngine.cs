@@ -38,7 +38,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject copy = source.CloneTree(map);
             copy.name = source.name + "(Clone)";
-            foreach (var pair in map.ToList())
+            foreach (var pair in map)
             {
                 if (!(pair.Key is Component) || pair.Key is Transform) continue;
                 for (Type t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType)
