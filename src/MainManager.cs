@@ -220,11 +220,11 @@ public class MainManager : MonoBehaviour
         {
             List<AFCharacterData> db = AFConfigData.config.characters;
 
-            // There is no break, so the last free eligible character wins. If none is free,
+            // There is no break, so the last free playable character wins. If none is free,
             // displayedFighter keeps its previous value.
             for (int i = 0; i < db.Count; i++)
             {
-                if ((db[i].isPlayable || db[i].isOpponentable) && db[i].price.Equals(0))
+                if (db[i].isPlayable && db[i].price.Equals(0))
                 {
                     FightersManager.Instance.displayedFighter = i;
                 }

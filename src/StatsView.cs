@@ -42,7 +42,8 @@ public class StatsView : MonoBehaviour
             for (int i = 0; i < statsArray.Length; ++i)
             {
                 statsArray[i].SetStatView(f.myStats[i]);
-
+                statsArray[i].SetUpgradeCostText("");
+                statsArray[i].SetEnoughMoneyStatus(false);
             }
         } 
 

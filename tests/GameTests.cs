@@ -126,7 +126,9 @@ public class GameTests
         PlayerPrefs.DeleteAll();
         Launch();
         AFConfigData.config.zeroCostIsFirstSelected = true;
+        AFConfigData.config.characters[3].price = 0;
         Tap("StartGame");
+        Assert.Equal(0, FightersManager.Instance.selectedFighter);
         Assert.Equal("screenFighters", Screen);
         Assert.NotNull(Owned[0]);
         Assert.Equal(1, PlayerPrefs.GetInt("FirstFighterSelected"));
