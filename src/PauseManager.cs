@@ -17,16 +17,7 @@ public class PauseManager : MonoBehaviour
     {
         panelPause.SetActive(state);
 
-        int b;
-        if (state)
-        {
-            b = 0;
-        }
-        else
-        {
-            b = 1;
-        }
-        Time.timeScale = b;
+        Time.timeScale = state ? 0 : 1;
 
         if (state)
         {
