@@ -66,11 +66,11 @@ public class ScreenFighterSelect : MonoBehaviour
 	{
 		// With only one playable fighter there is nothing to choose, so the fighters tab is hidden
 		// and that fighter is granted for free if it is not owned yet.
-		if (Enumerable.Count(AFConfigData.config.characters, c=>c.isPlayable) == 1)
+		if (AFConfigData.config.characters.Count(c=>c.isPlayable) == 1)
 		{
 			needTabFighters = false;
 
-			int fighterIndex = AFConfigData.config.characters.IndexOf(Enumerable.First(AFConfigData.config.characters, c=>c.isPlayable));
+			int fighterIndex = AFConfigData.config.characters.IndexOf(AFConfigData.config.characters.First(c=>c.isPlayable));
 			if (AFConfigData.config.ownedCharacters[fighterIndex] == null)
 			{
 				FightersManager.Instance.OwnFighter(fighterIndex);
@@ -99,9 +99,7 @@ public class ScreenFighterSelect : MonoBehaviour
 		// Если не выбрано еще ни одного бойца, то выбираем первого, которым владеем
 		if (FightersManager.Instance.selectedFighter == 0)
 			FightersManager.Instance.selectedFighter =
-				Enumerable.Count(
-					Enumerable.TakeWhile(AFConfigData.config.ownedCharacters, f => !f)
-				);
+				AFConfigData.config.ownedCharacters.TakeWhile(f => !f).Count();
 		
 		Debug.Log(FightersManager.Instance.selectedFighter);
 		// Browsing always starts from the committed fighter and its saved skin.
