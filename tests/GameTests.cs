@@ -60,7 +60,7 @@ public class GameTests
     static MoneySetup M(string name, int value) { return new MoneySetup { name = name, value = value }; }
 
     [Fact]
-    public void J14_MoneySetupIsReadByNameAndAMissingNameThrowsAfterTheOnesBefore()
+    public void MoneySetupIsReadByNameAndAMissingNameThrowsAfterTheOnesBefore()
     {
         MainManager mm = Launch();
         Assert.Equal(new[] { 200, 50, 50, 10, 1000 }, new[] { mm.winBase, mm.winForLevel, mm.loseBase, mm.loseForLevel, mm.amazonMoney });
@@ -91,7 +91,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J1_LaunchShowsTheMainMenuWithTheSavedMoney()
+    public void LaunchShowsTheMainMenuWithTheSavedMoney()
     {
         PlayerPrefs.SetInt("Money", 123);
         MainManager mm = Launch();
@@ -103,7 +103,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J2_StartGameShowsTheFirstLaunchPickOnlyWhenThereIsAChoiceToMake()
+    public void StartGameShowsTheFirstLaunchPickOnlyWhenThereIsAChoiceToMake()
     {
         Launch();
         Tap("StartGame");
@@ -135,7 +135,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J3_FirstLaunchBrowsesThroughItsBlinkerAndAcceptsTheFighterShown()
+    public void FirstLaunchBrowsesThroughItsBlinkerAndAcceptsTheFighterShown()
     {
         Launch();
         Tap("StartGame", "PrevFighter");
@@ -154,7 +154,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J4_HiringNeedsTheMoneyAndSelectsTheHiredFighter()
+    public void HiringNeedsTheMoneyAndSelectsTheHiredFighter()
     {
         Launch();
         Tap("StartGame", "AcceptFighter", "PrevFighter");
@@ -181,7 +181,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J5_AnUpgradeCostsItsLevelsPriceAndStopsAtMax()
+    public void AnUpgradeCostsItsLevelsPriceAndStopsAtMax()
     {
         Launch();
         Tap("StartGame", "AcceptFighter", "CheatMoney", "OnTabStatsClick");
@@ -203,7 +203,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_SkinsWrapAroundAndABoughtSkinStaysChosen()
+    public void SkinsWrapAroundAndABoughtSkinStaysChosen()
     {
         Launch();
         Tap("StartGame", "AcceptFighter", "OnTabSkinsClick", "PrevSkin");
@@ -225,7 +225,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J7_BackToTheMenuAndOnToLocationsWithTheChosenSkin()
+    public void BackToTheMenuAndOnToLocationsWithTheChosenSkin()
     {
         PlayerPrefs.SetInt("Fighter_0_stats", 0);
         PlayerPrefs.SetInt("FirstFighterSelected", 1);
@@ -242,7 +242,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_LocationsBrowseThroughTheBlinkerAndABoughtOneCanBeFought()
+    public void LocationsBrowseThroughTheBlinkerAndABoughtOneCanBeFought()
     {
         Launch();
         Tap("StartGame", "AcceptFighter", "ToSelectLocation");
@@ -270,7 +270,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_DifficultyRollsAnotherOpponentAndStartsOnlyOpenLevels()
+    public void DifficultyRollsAnotherOpponentAndStartsOnlyOpenLevels()
     {
         ToDifficulty();
         Assert.Equal("screenDifficulty", Screen);
@@ -286,7 +286,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_TheNoMoneyOfferFollowsTheAdSettingsAndARewardPaysTheAdCoins()
+    public void TheNoMoneyOfferFollowsTheAdSettingsAndARewardPaysTheAdCoins()
     {
         Launch();
         Tap("StartGame", "AcceptFighter", "NextFighter");
@@ -313,7 +313,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J15_CheatsAddMoneyAndResetWipesProgressAndReloadsTheScene()
+    public void CheatsAddMoneyAndResetWipesProgressAndReloadsTheScene()
     {
         MainManager old = Launch();
         Tap("StartGame", "AcceptFighter", "CheatMoney");
@@ -329,7 +329,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J16_TheCameraSnapsAtOnceOrLerpsOntoThePoseWithinASecond()
+    public void TheCameraSnapsAtOnceOrLerpsOntoThePoseWithinASecond()
     {
         MainManager mm = Launch();
         mm.CamMoveToLocations();
@@ -349,7 +349,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_ABattleHasAnIntroATutorialOnceAndBestOfThreeRounds()
+    public void ABattleHasAnIntroATutorialOnceAndBestOfThreeRounds()
     {
         ToDifficulty();
         Tap("SelectDifficulty 1");
@@ -386,7 +386,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_PauseFreezesTheFightAndReplayOrMenuLeaveIt()
+    public void PauseFreezesTheFightAndReplayOrMenuLeaveIt()
     {
         PlayerPrefs.SetInt("NeedTutorial", 0);
         ToDifficulty();
@@ -414,7 +414,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_CoinsFollowTheResultAndLevelAndATopWinOpensTheNextLevel()
+    public void CoinsFollowTheResultAndLevelAndATopWinOpensTheNextLevel()
     {
         PlayerPrefs.SetInt("NeedTutorial", 0);
         ToDifficulty();
